@@ -85,7 +85,7 @@ namespace InteropWord
                 string mensagemAssinatura = "Documento assinado digitalmente, conforme MP 2.200 - 2 / 01.At.10°, §2, pelo aluno: ";
                 // Only "s", in either case, selects the passport wording. Any other value uses the
                 // CPF wording.
-                if (Aluno.Estrangeiro.ToLower() == "s")
+                if (Aluno.Estrangeiro?.ToLower() == "s")
                 {
                     mensagemAssinatura = mensagemAssinatura + Aluno.RazaoSocial + ", portador do Passaporte: " + Aluno.NroDocumento + ", " +
                                          "em " + (Aluno.DataHoraAssinaturaContrato ?? DateTime.Now).ToString("dd/MM/yyyy") + " às " + (Aluno.DataHoraAssinaturaContrato ?? DateTime.Now).ToString("HH:mm:ss") + ".";
@@ -98,7 +98,7 @@ namespace InteropWord
                 Replace(appWord, wordDocument, "[ASSINATURACONTRATO]", mensagemAssinatura);
             }
            
-            if (Aluno.Estrangeiro.ToLower() == "s")
+            if (Aluno.Estrangeiro?.ToLower() == "s")
             {
                 // This is the template for one schedule row. Each field is padded with
                 // PadRight(width - length), so the padded length is max(length, width - length).

@@ -66,5 +66,14 @@ namespace InteropWord.Tests
             Assert.DoesNotContain("Installment", texto);
             Assert.DoesNotContain("[", texto);
         }
+
+        [Fact]
+        public async Task AlunoNuloUsaContratoNacional()
+        {
+            String texto = await Gerar("ContratoNacional.txt", "null");
+
+            Assert.Contains("ISENTO 100%", texto);
+            Assert.DoesNotContain("[", texto);
+        }
     }
 }
