@@ -35,18 +35,16 @@ namespace Microsoft.Office.Interop.Word
                 "<< /Type /Font /Subtype /Type1 /BaseFont /Courier /Encoding /WinAnsiEncoding >>"
             };
             var paginas = new List<String>();
-            int primeira = 0;
-            do
+            foreach (String[] pagina in linhas.Chunk(LinhasPorPagina))
             {
                 var conteudo = new StringBuilder("BT /F1 9 Tf 11 TL 40 802 Td\n");
-                foreach (String linha in linhas.Skip(primeira).Take(LinhasPorPagina))
+                foreach (String linha in pagina)
                     conteudo.Append('(').Append(linha.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)")).Append(") Tj T*\n");
                 conteudo.Append("ET");
                 objetos.Add("<< /Length " + conteudo.Length + " >>\nstream\n" + conteudo + "\nendstream");
                 objetos.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 3 0 R >> >> /Contents " + objetos.Count + " 0 R >>");
                 paginas.Add(objetos.Count + " 0 R");
-                primeira += LinhasPorPagina;
-            } while (primeira < linhas.Count);
+            }
             objetos[1] = "<< /Type /Pages /Kids [" + String.Join(" ", paginas) + "] /Count " + paginas.Count + " >>";
 
             var pdf = new StringBuilder("%PDF-1.4\n");
