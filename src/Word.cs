@@ -127,8 +127,8 @@ namespace InteropWord
                         auxDescricaoEST += auxDescricaoPadraoEST;
 
                         valorTexto = String.Format(System.Globalization.CultureInfo.GetCultureInfo("en-US"), "{0:C}", Aluno.ValorInscricao).Replace("$", "");
-                        // If the registration due date is null, dataTexto is null.
-                        dataTexto = Aluno.DataVencimentoInscricao?.ToString("dd/MM/yyyy");
+                        // If the registration due date is null, dataTexto is empty and the date column is blank.
+                        dataTexto = Aluno.DataVencimentoInscricao?.ToString("dd/MM/yyyy") ?? "";
 
                         auxDescricaoEST = auxDescricaoEST.Replace("[PARCELA]", parcela.ToString().PadRight(18 - parcela.ToString().Length, ' '));
                         auxDescricaoEST = auxDescricaoEST.Replace("[VALOR]", valorTexto.PadRight(19 - valorTexto.Length, ' '));
@@ -145,7 +145,7 @@ namespace InteropWord
                         valorTexto = String.Format(System.Globalization.CultureInfo.GetCultureInfo("en-US"), "{0:C}", (Aluno.ValorMensalidade.GetValueOrDefault() + (i == 0 ? Aluno.ValorMatricula.GetValueOrDefault() : 0))).Replace("$", "");
                         // Due dates are one month apart, counted from the first due date.
                         // AddMonths clamps to the month's end, so 31/01 becomes 28/02 or 29/02.
-                        dataTexto = Aluno.DataPrimeiroVencimento?.AddMonths(i).ToString("dd/MM/yyyy");
+                        dataTexto = Aluno.DataPrimeiroVencimento?.AddMonths(i).ToString("dd/MM/yyyy") ?? "";
 
                         auxDescricaoEST = auxDescricaoEST.Replace("[PARCELA]", parcela.ToString().PadRight(18 - parcela.ToString().Length, ' '));
                         auxDescricaoEST = auxDescricaoEST.Replace("[VALOR]", valorTexto.PadRight(19 - valorTexto.Length, ' '));
@@ -181,7 +181,7 @@ namespace InteropWord
                         auxDescricao += auxDescricaoPadrao;
 
                         valorTexto = String.Format(System.Globalization.CultureInfo.GetCultureInfo("pt-BR"), "{0:C}", Aluno.ValorInscricao).Replace("R$", "");
-                        dataTexto = Aluno.DataVencimentoInscricao?.ToString("dd/MM/yyyy");
+                        dataTexto = Aluno.DataVencimentoInscricao?.ToString("dd/MM/yyyy") ?? "";
 
                         auxDescricao = auxDescricao.Replace("[PARCELA]", parcela.ToString().PadRight(14 - parcela.ToString().Length, ' '));
                         auxDescricao = auxDescricao.Replace("[VALOR]", valorTexto.PadRight(14 - valorTexto.Length, ' '));
@@ -194,7 +194,7 @@ namespace InteropWord
                         auxDescricao += auxDescricaoPadrao;
 
                         valorTexto = String.Format(System.Globalization.CultureInfo.GetCultureInfo("pt-BR"), "{0:C}", (Aluno.ValorMensalidade.GetValueOrDefault() + (i == 0 ? Aluno.ValorMatricula.GetValueOrDefault() : 0))).Replace("R$", "");
-                        dataTexto = Aluno.DataPrimeiroVencimento?.AddMonths(i).ToString("dd/MM/yyyy");
+                        dataTexto = Aluno.DataPrimeiroVencimento?.AddMonths(i).ToString("dd/MM/yyyy") ?? "";
 
                         auxDescricao = auxDescricao.Replace("[PARCELA]", parcela.ToString().PadRight(14 - parcela.ToString().Length, ' '));
                         auxDescricao = auxDescricao.Replace("[VALOR]", valorTexto.PadRight(14 - valorTexto.Length, ' '));

@@ -42,6 +42,10 @@ namespace InteropWord.Tests
             Assert.Contains("Rua das Flores, 10 - apto 2,", texto);
             Assert.Contains("inscrito no CPF: 123.456.789-00, em ", texto);
             Assert.DoesNotContain("[", texto);
+
+            // Without due dates the rows are still written, with the date column blank.
+            texto = await Gerar("ContratoNacional.txt", "{\"NumeroParcelas\":2,\"ValorMensalidade\":500,\"ValorInscricao\":100}");
+            Assert.Matches(@"1\s+100,00\s+Em aberto\n2\s+500,00\s+Em aberto", texto);
         }
 
         [Fact]
@@ -55,6 +59,9 @@ namespace InteropWord.Tests
             Assert.Matches(@"1\s+100\.00\s+10/01/2027\s+Open\n2\s+700\.00\s+31/01/2027", texto);
             Assert.Contains("portador do Passaporte: X1234567, em ", texto);
             Assert.DoesNotContain("[", texto);
+
+            texto = await Gerar("ContratoEstrangeiro.txt", "{\"NumeroParcelas\":2,\"ValorMensalidade\":500,\"ValorInscricao\":100,\"Estrangeiro\":\"S\"}");
+            Assert.Matches(@"1\s+100\.00\s+Open\n2\s+500\.00\s+Open", texto);
         }
 
         [Fact]
