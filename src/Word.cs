@@ -1,14 +1,11 @@
 using System;
-using System.Collections.Generic;
 using InteropWord.Entidades;
 using MSWord = Microsoft.Office.Interop.Word;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using InteropWord.Helpers;
-using System.Xml.Serialization;
 using Newtonsoft.Json;
-using System.Text.Json;
 using System.IO;
 
 namespace InteropWord
@@ -19,7 +16,7 @@ namespace InteropWord
         {
             // If the JSON is the literal null, the deserializer returns null and an empty
             // CYNEVEL_Aluno takes its place, so every field below starts as null.
-            CYNEVEL_Aluno Aluno = await Task.Factory.StartNew(() => { return JsonConvert.DeserializeObject<InteropWord.Entidades.CYNEVEL_Aluno>(AlunoString); }) ?? new CYNEVEL_Aluno();
+            CYNEVEL_Aluno Aluno = await Task.Factory.StartNew(() => { return JsonConvert.DeserializeObject<CYNEVEL_Aluno>(AlunoString); }) ?? new CYNEVEL_Aluno();
 
             MSWord.Application appWord = new MSWord.Application();
             MSWord.Documents wordDocuments = appWord.Documents;
@@ -227,7 +224,7 @@ namespace InteropWord
             }
 
             // The method returns only after the PDF file exists on disk.
-            while (!System.IO.File.Exists(pdfSaida)) { }
+            while (!File.Exists(pdfSaida)) { }
 
             return 0;
         }
