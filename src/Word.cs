@@ -238,7 +238,6 @@ namespace InteropWord
                             string textoAntigo,
                             string textoNovo)
         {
-            var missingobjectType = Missing.Value;
             if (textoNovo.Length < 255)
             {
                 // REPLACE NORMAL
@@ -249,7 +248,7 @@ namespace InteropWord
                 // SUBSTITUI TEXTO LONGO
                 SubstituirLongText(objDoc, textoAntigo, textoNovo);
             }
-            return missingobjectType;
+            return Missing.Value;
         }
         /// <summary>
         /// This searches through the Word selection of the active document, not through objDoc, and
@@ -285,22 +284,19 @@ namespace InteropWord
         {
             object missingobjectType = Missing.Value;
             MSWord.Range objRange = objDoc.Content;
-            object lookIn = textoAntigo;
-            object find = false;
-            object replace = textoNovo;
+            object findText = textoAntigo;
             object matchCase = false;
             object matchWholeWord = true;
             object findWrap = MSWord.WdFindWrap.wdFindContinue;
             object matchWildCards = false;
             object matchSoundsLike = false;
-            object nmatchAllWordForms = false;
+            object matchAllWordForms = false;
             object forward = false;
             object format = false;
-            object replaceobjectType = MSWord.WdReplace.wdReplaceAll;
 
             MSWord.Find objFind = objRange.Find;
             if (objFind.Execute(
-                    ref lookIn, ref matchWildCards, ref matchSoundsLike, ref nmatchAllWordForms,
+                    ref findText, ref matchWildCards, ref matchSoundsLike, ref matchAllWordForms,
                     ref forward, ref format, ref matchCase, ref findWrap,
                                                 ref matchWholeWord, ref missingobjectType,
                     ref missingobjectType, ref missingobjectType, ref missingobjectType, ref missingobjectType, ref missingobjectType))
